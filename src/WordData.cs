@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class WordData{    
+    public List<string> words = new List<string>();
+    private string raw;
+    public int len;
+    public WordData() {
+    }
+
+    public void Reset() {
+        words = new List<string> ();
+        // Splits on newline only; Trim also strips a trailing carriage return, so CRLF lists work
+        // too.
+        string[] sp = raw.Split("\n"[0]);
+        List<string> spp = new List<string> ();
+        spp.AddRange (sp);
+        foreach(string s in spp) {
+            string t = s.Trim();
+            if(t == string.Empty) continue;
+            words.Add (t.ToUpper());
+        }
+    }
+
+    public void ParseRaw(string rawWords) {
+        raw = rawWords;
+        Reset ();
+    }
+
+    public string GetRandomWord() {
+        // At most 1000 distinct positions, so in lists longer than 1000 the later words are never
+        // chosen. An empty list throws a divide-by-zero.
+        int idx = Mathf.FloorToInt (Random.value * 1000) % words.Count;
+        string word = words [idx];
+        // Words are drawn without replacement until Reset reloads the full list.
+        words.RemoveAt (idx);
+        return word;
+    }
+}

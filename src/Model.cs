@@ -646,3 +646,12 @@ public class ItemData {
 		return itemPriceData.price;
 	}
 }
+
+/// <summary>
+/// One level row of an item in shopconfig: the price of that level and how many letters charge the item.
+/// </summary>
+public class ItemPriceData {
+	public int level;
+	public int price;
+	public int value;
+}

@@ -109,6 +109,7 @@ public class SceneBusScript : MonoBehaviour
 		
 		// IsSceneLoaded turns true after 0.1 s; BusInit waits on that flag.
 		Invoke ("SetReady",0.1f);
+		StartCoroutine("BusInit");
 		CheckAuto();
 	}
 

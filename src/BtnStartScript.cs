@@ -71,8 +71,8 @@ public class BtnStartScript : MonoBehaviour
 
 	private void LaunchGame ()
 	{
-		// The flag is set before loading so GameMain sees the game was started from the menu.
-		GameMain.LaunchIndependant = false;
+		// The flag is set before loading so GameMain launches the round itself: nothing here calls Launch.
+		GameMain.LaunchIndependant = true;
 		Application.LoadLevel("SceneGame");
 	}
 }

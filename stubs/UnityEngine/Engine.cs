@@ -111,14 +111,7 @@ namespace UnityEngine {
 		/// <summary>Runs one frame: Start, Update, due Invokes, coroutines, tweens, then destroys and scene loads.</summary>
 		public static void Frame() {
 			frame++;
-			Component[] all = components.ToArray();
-			foreach (Component c in all) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && IsRunning(mb) && !mb.started) {
-					mb.started = true;
-					Call(mb, "Start");
-				}
-			}
+			Component[] all = StartNew();
 			foreach (Component c in all) {
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.started && IsRunning(mb)) Call(mb, "Update");
@@ -144,6 +137,19 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>Start for the scripts that have not had it, as every frame does before Update and input.</summary>
+		static Component[] StartNew() {
+			Component[] all = components.ToArray();
+			foreach (Component c in all) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && IsRunning(mb) && !mb.started) {
+					mb.started = true;
+					Call(mb, "Start");
+				}
+			}
+			return all;
+		}
+
 		/// <summary>Runs frames for the given number of seconds.</summary>
 		public static void Run(float seconds) {
 			int count = (int)Math.Round(seconds / Time.deltaTime);
@@ -152,6 +158,7 @@ namespace UnityEngine {
 
 		/// <summary>A tap as NGUI delivers it: press, release, click; nothing for an inactive object or a disabled collider.</summary>
 		public static bool Tap(GameObject go) {
+			StartNew();
 			UIEventListener listener = Touchable(go);
 			if (listener == null) return false;
 			Deliver(() => { if (listener.onPress != null) listener.onPress(go, true); });
@@ -162,6 +169,7 @@ namespace UnityEngine {
 
 		/// <summary>Presses the first object, drags out of and over each next one, then releases the first.</summary>
 		public static void Drag(params GameObject[] path) {
+			StartNew();
 			UIEventListener first = Touchable(path[0]);
 			if (first == null) return;
 			Deliver(() => { if (first.onPress != null) first.onPress(path[0], true); });

@@ -41,6 +41,7 @@ public class GameResultScript : MonoBehaviour
 	
 	void Awake()
 	{
+		GameData.Init();
 		NewRecord = transform.FindChild("NewRecordContainer").gameObject;
 		NewRecord.SetActive(false);
 		

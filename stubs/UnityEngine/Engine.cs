@@ -60,6 +60,7 @@ namespace UnityEngine {
 			routines.Clear();
 			pendingDestroys.Clear();
 			pendingAdditive.Clear();
+			prefabs.Clear();
 			pendingLevel = null;
 			frame = levelFrame = 0;
 			PlayerPrefs.Forget();

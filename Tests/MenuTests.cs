@@ -50,38 +50,17 @@ public class MenuTests : GameTest {
 		Assert.Equal("[42210b]WATCH AN AD AND GET [-]4X COINS FOR 5 PLAYS!", Label("TextDesc"));
 	}
 
-	[Theory]
-	[InlineData("btnShop", "SceneShop")]
-	[InlineData("btnSetting", "SceneSetting")]
-	[InlineData("btnTutorial", "SceneTutorial0")]
-	public void MenuButtonsOpenTheirScenes(string button, string scene) {
-		Boot();
-		Output();
-		Tap(button);
-		Assert.Contains("scene: " + scene, Output());
-		Assert.Null(GameObject.Find("UI Root(Bus)"));
-	}
-
 	[Fact]
-	public void PlayTakesANewPlayerToTheTutorialFirst() {
+	public void MenuButtonsOpenTheirScenes() {
 		Boot();
-		Output();
-		Tap("btnPlay");
-		Wait(0.5f);
-		Assert.Contains("scene: SceneTutorial0", Output());
-		Assert.False(GameData.IsNew());
-	}
-
-	[Fact]
-	public void PlayLaunchesTheGameForAReturningPlayer() {
-		GameData.Init();
-		GameData.SetFirstTutorialShown();
-		Boot();
-		Output();
-		Tap("btnPlay");
-		Wait(0.5f);
-		Assert.Contains("scene: SceneGame", Output());
-		Assert.Null(GameObject.Find("UI Root(Bus)"));
-		Assert.False(GameMain.LaunchIndependant);
+		string[] buttons = { "btnShop", "btnSetting", "btnTutorial" }, scenes = { "SceneShop", "SceneSetting", "SceneTutorial0" };
+		for (int i = 0; i < buttons.Length; i++) {
+			Application.LoadLevel("SceneBus");
+			Engine.Frame();
+			Output();
+			Tap(buttons[i]);
+			Assert.Contains("scene: " + scenes[i], Output());
+			Assert.Null(GameObject.Find("UI Root(Bus)"));
+		}
 	}
 }

@@ -26,11 +26,6 @@ namespace UnityEngine {
 			GameObject go = target as GameObject ?? (target as Component).gameObject;
 			go.transform.Root().gameObject.kept = true;
 		}
-
-		/// <summary>Copies a hierarchy with its components and their field values, then wakes the copy.</summary>
-		public static Object Instantiate(Object original) {
-			return Engine.Spawn((GameObject)original, null);
-		}
 	}
 
 	public class Component : Object {

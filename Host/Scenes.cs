@@ -56,7 +56,7 @@ public static class Scenes {
 		Obj("TextDesc", ad).With<UILabel>();
 		Obj("bus", Obj("BusContainer", main)).With<UISprite>().With<TweenPosition>().With<TweenScale>().With<TweenRotation>().With<BusScript>();
 		Obj("Teacher", main).With<UISprite>();
-		Obj("LoadingContainer", root);
+		Obj("LoadingContainer", root).With<UISprite>();
 		Obj("TxtAdMessage", Obj("AdBubble", root)).With<UILabel>();
 	}
 
@@ -80,9 +80,9 @@ public static class Scenes {
 			string key = keys[i];
 			GameObject indi = Obj(names[i], container).With<IndiGameItem>(c => c.ITEM_KEY = key);
 			Obj("progress", indi).With<UISprite>();
-			Obj("IconLocked", Obj("ItemIcon", indi).With<UISprite>().With<TweenRotation>().With<TweenScale>());
-			Obj("bgBlink", indi);
-			Obj("bgActive", indi);
+			Obj("IconLocked", Obj("ItemIcon", indi).With<UISprite>().With<TweenRotation>().With<TweenScale>()).With<UISprite>();
+			Obj("bgBlink", indi).With<UISprite>();
+			Obj("bgActive", indi).With<UISprite>();
 		}
 		Obj("btnPause", container).With<UISprite>();
 		GameObject pause = Obj("PauseContainer", root);
@@ -107,7 +107,7 @@ public static class Scenes {
 		GameObject buttons = Obj("ButtonContainer", root);
 		Obj("btnPlayAgain", buttons).With<UISprite>().With<BtnEffectScript>();
 		Obj("btnQuit", buttons).With<UISprite>().With<BtnEffectScript>();
-		Obj("IndiShopAvailable", Obj("btnShop", root).With<UISprite>());
+		Obj("IndiShopAvailable", Obj("btnShop", root).With<UISprite>()).With<UISprite>();
 		Obj("btnShare", root).With<UISprite>();
 		foreach (string name in new string[] { "ScoreContainer", "HighscoreContainer", "CoinEarnedContainer", "CoinTotalContainer" }) {
 			Obj("TxtNumber", Obj(name, root)).With<UILabel>();
@@ -120,11 +120,11 @@ public static class Scenes {
 		Obj("TxtCoin", Obj("Coin", root)).With<UILabel>().With<CoinTextScript>();
 		GameObject doubleCoin = Obj("Container", Obj("DoubleContainer", root));
 		Obj("Label", Obj("BtnBuyDoubleCoin", doubleCoin).With<UISprite>()).With<UILabel>();
-		Obj("iconDoubleCoinLocked", doubleCoin);
-		Obj("DoubleCoinActiveMessage", doubleCoin);
+		Obj("iconDoubleCoinLocked", doubleCoin).With<UISprite>();
+		Obj("DoubleCoinActiveMessage", doubleCoin).With<UISprite>();
 		Obj("btnRestorePurchase", doubleCoin).With<UISprite>();
 		Obj("BtnReset", root).With<UISprite>();
-		Obj("ScreenCover", root);
+		Obj("ScreenCover", root).With<UISprite>();
 		string[] names = { "SlotBroom", "SlotBomb", "SlotMagnet", "SlotClock" };
 		string[] keys = { GameData.KEY_BROOM, GameData.KEY_BOMB, GameData.KEY_MAGNET, GameData.KEY_CLOCK };
 		for (int i = 0; i < names.Length; i++) {
@@ -151,7 +151,7 @@ public static class Scenes {
 
 	static void SceneTutorial0() {
 		GameObject root = Obj("UI Root (Tutorial0)");
-		Obj("LoadingContainer", root);
+		Obj("LoadingContainer", root).With<UISprite>();
 		Obj("TxtTutorialLabel", root).With<UILabel>();
 		Obj("Finger", root).With<UISprite>().With<TweenScale>().With<TweenRotation>().With<TweenPosition>().With<TutorialFingerScript>();
 		Obj("btnNext", root).With<UISprite>().With<BtnEffectScript>().With<TutorialBtnScript>(c => c.NextScene = "SceneBus");

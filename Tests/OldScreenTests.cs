@@ -92,6 +92,14 @@ public class OldScreenTests : GameTest {
 		Assert.InRange(frames[9] - frames[8], 60, 80);
 		Tap("btnClose");
 		Assert.Contains("scene: SceneSplash", Output());
+		int score = ResultPanel.Score;
+		ResultPanel.Score = 5;
+		try {
+			Engine.LoadScene("SceneResult");
+			Wait(4f);
+			Assert.Equal("5 x6", Label("txtResultScore") + " " + Label("txtCoinEarn"));
+			Find("btnClose");
+		} finally { ResultPanel.Score = score; }
 	}
 
 	[Fact]

@@ -104,6 +104,8 @@ public class RoundTests : RoundTest {
 
 	[Fact]
 	public void WrongLettersShakeAndStreaksStartAndEndFever() {
+		GameData.Init();
+		GameData.ItemTutorialShown();
 		PlayFromMenu();
 		Output();
 		PadScript wrong = Pads().First(p => !Left().Contains(p.letter));
@@ -114,6 +116,10 @@ public class RoundTests : RoundTest {
 		SpellUntil(() => GameConfig.Combo > 15);
 		Assert.Contains("sound: fever_sfx\nsound: fever_bgm_new", Output());
 		Assert.Equal(0.5f, Find("gamebg").GetComponent<UISprite>().alpha);
+		Transform teacher = Find("TeacherObj").transform.FindChild("Teacher");
+		float x = 0f, step = 0f;
+		SpellUntil(() => { step = Math.Max(step, Math.Abs(teacher.localPosition.x - x)); x = teacher.localPosition.x; return x > 0f; });
+		Assert.InRange(step, 0.01f, 1f);
 		Wait(2.1f);
 		Assert.Contains("sound: ilw_game_bgm", Output());
 		Assert.Equal(1f, Find("gamebg").GetComponent<UISprite>().alpha);

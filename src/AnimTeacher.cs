@@ -61,6 +61,7 @@ public class AnimTeacher : MonoBehaviour
 			this.teacherScript.loop = true;
 			this.teacherScript.namePrefix = TEACHER_FEVER;
 			this.teacherScript.Play();
+			this.MoveAround();
 		}
 	}
 	
@@ -84,6 +85,7 @@ public class AnimTeacher : MonoBehaviour
 		teacher.GetComponent<TweenPosition>().to = to;
 		// Duration is half the distance, e.g. from -5 to 6 is 11 units, 5.5 seconds.
 		teacher.GetComponent<TweenPosition>().duration = distance/2;
+		teacher.GetComponent<TweenPosition>().ResetToBeginning();
 		teacher.GetComponent<TweenPosition>().PlayForward();
 
 		Debug.Log("MoveAround : "+ randomPos + "/" + distance);

@@ -7,10 +7,11 @@ public class BulkScript : MonoBehaviour
 	{
 		float baseY = -150f;
 		float bottom = Screen.height/2;
-		// Screen.height/2 is an integer division, and nothing in the loop changes bottom, so this
-		// loop never exits for any positive screen height.
+		// Screen.height/2 is an integer division; each pass steps bottom down by baseY until it
+		// passes the bottom edge.
 		while (bottom > -Screen.height/2)
 		{
+			bottom += baseY;
 		}
 	}
 

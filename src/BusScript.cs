@@ -111,6 +111,7 @@ public class BusScript : MonoBehaviour
 	{
 		// Reads the angle before restarting, to choose forward or reverse.
 		float angle = this.gameObject.transform.rotation.eulerAngles.z;
+		Vector3 lastTo = tweenRotate.to;
 
 		tweenRotate.eventReceiver = this.gameObject;
 		tweenRotate.callWhenFinished = "OnFinished2";
@@ -123,6 +124,7 @@ public class BusScript : MonoBehaviour
 			tweenRotate.to = this.GetRandomPos();
 			tweenRotate.PlayForward();
 		}else{
+			tweenRotate.to = lastTo;
 			tweenRotate.PlayReverse();
 		}
 	}

@@ -75,9 +75,9 @@ public class ResultPanel : MonoBehaviour
 			if ( AnimNow == ANIM_SCORE )
 			{
 				
-				// Adds an eighth of the score per tick, e.g. 15000 gives steps of 1875, reaching
-				// the total in about eight ticks.
-				progScore += Mathf.FloorToInt(Score/8);
+				// Adds an eighth of the score per tick, at least 1, e.g. 15000 gives steps of 1875,
+				// reaching the total in about eight ticks.
+				progScore += Mathf.FloorToInt(Mathf.Max(1, Score/8));
 				if (progScore >= Score)
 				{
 					AnimNow = string.Empty;

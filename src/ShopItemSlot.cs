@@ -210,7 +210,7 @@ public class ShopItemSlot : MonoBehaviour {
 		
 		UpdatePrice();
 		
-		if(GameData.Coin < GameData.GetUnlockPrice(ItemType)){
+		if(GameData.Coin < (currentLevel == -1 || currentLevel == LEVEL_MAX ? GameData.GetUnlockPrice(ItemType) : GameData.GetUpgradePrice(ItemType, currentLevel + 1))){
 			BtnBuy.transform.GetComponent<BtnEffectScript>().isPressed = true;
 			BtnBuy.transform.GetComponent<UISprite>().color = BtnBuy.transform.GetComponent<BtnEffectScript>().ColorDown;
 		}else{

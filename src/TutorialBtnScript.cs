@@ -101,7 +101,7 @@ public class TutorialBtnScript : MonoBehaviour {
 		AsyncOperation async = Application.LoadLevelAdditiveAsync(_levelToLoad);
 		yield return async;
 		
-		Debug.Log(string.Format("Load Game Completed in {0:1f}", (Time.time - initTime)));
+		Debug.Log(string.Format("Load Game Completed in {0:F1}", (Time.time - initTime)));
 		StartLaunchCoroutine();
 
 	}
@@ -128,7 +128,7 @@ public class TutorialBtnScript : MonoBehaviour {
 		game.transform.GetComponent<GameMain>().Launch();
 		DestroyImmediate(go);
 		
-		Debug.Log(string.Format("Game Launch Completed in {0:1f}", (Time.time - initTime)));
+		Debug.Log(string.Format("Game Launch Completed in {0:F1}", (Time.time - initTime)));
 	}
 	#endregion
 }

@@ -28,9 +28,8 @@ public class WordData{
     }
 
     public string GetRandomWord() {
-        // At most 1000 distinct positions, so in lists longer than 1000 the later words are never
-        // chosen. An empty list throws a divide-by-zero.
-        int idx = Mathf.FloorToInt (Random.value * 1000) % words.Count;
+        // Any position of the list can be chosen. An empty list throws a divide-by-zero.
+        int idx = Mathf.FloorToInt (Random.value * words.Count) % words.Count;
         string word = words [idx];
         // Words are drawn without replacement until Reset reloads the full list.
         words.RemoveAt (idx);

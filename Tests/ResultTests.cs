@@ -97,7 +97,7 @@ public class ResultTests : GameTest {
 	[Fact]
 	public void ShopMarkerShowsWhenTheCoinsCoverTheCheapestBuy() {
 		GameData.Init();
-		GameData.Coin = GameData.MinimumUpgradeCode() - 1;
+		GameData.Coin = GameData.MinimumUpgradeCost() - 1;
 		Result(10, 0);
 		Wait(6f);
 		Assert.False(Find("btnShop").transform.Find("IndiShopAvailable").gameObject.activeSelf);

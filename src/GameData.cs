@@ -235,7 +235,7 @@ public static class GameData {
 	/// The cheapest thing still for sale: a locked item's unlock or an unlocked item's next level;
 	/// int.MaxValue when everything is bought.
 	/// </summary>
-	public static int MinimumUpgradeCode() {
+	public static int MinimumUpgradeCost() {
 		int minimum = int.MaxValue;
 		foreach (string key in ITEM_KEYS) {
 			int level = GetCurrentLevel(key);

@@ -218,9 +218,9 @@ public class GameResultScript : MonoBehaviour
 			}
 		}
 		
-		// Marks the shop button when the balance covers the value GameData.MinimumUpgradeCode
+		// Marks the shop button when the balance covers the value GameData.MinimumUpgradeCost
 		// returns.
-		if(GameData.Coin >= GameData.MinimumUpgradeCode()) {
+		if(GameData.Coin >= GameData.MinimumUpgradeCost()) {
 			IndiShopAvailable.SetActive(true);
 		}
 	}

@@ -16,8 +16,8 @@ public class PadScript : MonoBehaviour
 	/// text is used instead.
 	/// </summary>
 	private static bool UsingLetterSprite = true;
-	private	Color ColorActve		= new Color(0.10546875f, 0.6953125f, 0.92578125f);
-	private Color ColorDeactve		= GameData.HexToColor("E8DD92");
+	private	Color ColorActive		= new Color(0.10546875f, 0.6953125f, 0.92578125f);
+	private Color ColorDeactive		= GameData.HexToColor("E8DD92");
 	private Color ColorDefault		= GameData.HexToColor("FFFFFF");
 	private Color ColorHint			= GameData.HexToColor("DA3030");
 
@@ -34,9 +34,9 @@ public class PadScript : MonoBehaviour
 
 	private GameObject Effect;
 
-	private Vector3 wngOrigin = Vector3.zero;
-	private Vector3 wngRt0 = new Vector3(0, 0, 5);
-	private Vector3 wngRt1 = new Vector3(0, 0, -5);
+	private Vector3 wrongOrigin = Vector3.zero;
+	private Vector3 wrongRot0 = new Vector3(0, 0, 5);
+	private Vector3 wrongRot1 = new Vector3(0, 0, -5);
 
 	private LTDescr rotTween;
 
@@ -152,7 +152,7 @@ public class PadScript : MonoBehaviour
 				txtLetterLabel.text = letter;
 			}
 			
-			itemIconSprite.color = ColorActve;
+			itemIconSprite.color = ColorActive;
 			txtLetterShadow.text = letter;
 			txtLetterShadow.alpha = 0;
 			LetterSprite.alpha = 0;
@@ -174,10 +174,10 @@ public class PadScript : MonoBehaviour
 		collider.enabled = PadActive;
 		if ( flag )
 		{
-			txtLetterLabel.color = ColorActve;
+			txtLetterLabel.color = ColorActive;
 		}else
 		{
-			txtLetterLabel.color = ColorDeactve;
+			txtLetterLabel.color = ColorDeactive;
 			// Only the inactive path lowers icon alpha; SetLetter restores it to 1 before
 			// reactivating.
 			itemIconSprite.alpha = dimmed;
@@ -226,7 +226,7 @@ public class PadScript : MonoBehaviour
 
 		// Shake runs +5 degrees, then -5, then back to zero, each step chained from the previous
 		// one's completion.
-		rotTween = LeanTween.rotateLocal(gameObject, wngRt0, .05f);
+		rotTween = LeanTween.rotateLocal(gameObject, wrongRot0, .05f);
 		rotTween.onComplete += OnWrong1st;
 
 	}
@@ -235,14 +235,14 @@ public class PadScript : MonoBehaviour
 	{
 
 		rotTween.onComplete -= OnWrong1st;
-		rotTween = LeanTween.rotateLocal(gameObject, wngRt1, .1f);
+		rotTween = LeanTween.rotateLocal(gameObject, wrongRot1, .1f);
 		rotTween.onComplete += OnWrong2nd;
 	}
 
 	private void OnWrong2nd()
 	{
 		rotTween.onComplete -= OnWrong2nd;
-		rotTween = LeanTween.rotateLocal(gameObject, wngOrigin, .05f);
+		rotTween = LeanTween.rotateLocal(gameObject, wrongOrigin, .05f);
 		rotTween.onComplete += OnWrongFinal;
 
 	}

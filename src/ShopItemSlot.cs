@@ -139,7 +139,7 @@ public class ShopItemSlot : MonoBehaviour {
 		float w = container.GetComponent<UIWidget>().width;
 		// Spreads the pips across the container width, first at 0 and last at w, e.g. width 300
 		// with 4 pips puts them 100 apart.
-		float posit = w/(container.childCount -1);
+		float spacing = w/(container.childCount -1);
 		
 		// rearrange items' scale and position
 		for(int i=0; i<container.childCount; ++i){	
@@ -161,7 +161,7 @@ public class ShopItemSlot : MonoBehaviour {
 			}
 			
 			levelIcon.localScale = currentScale;
-			levelIcon.localPosition = new Vector3((posit * i),0,0);
+			levelIcon.localPosition = new Vector3((spacing * i),0,0);
 			ListLevel.Add(levelIcon);
 			
 		}

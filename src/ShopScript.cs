@@ -127,7 +127,7 @@ public class ShopScript : MonoBehaviour {
 		HandleNotPurchased();
 	}
 
-	public void PurchaseProduce()
+	public void PurchaseProduct()
 	{
 		NPBinding.Billing.BuyProduct(IAP_ID);
 	}

@@ -241,7 +241,7 @@ public class GameMain : MonoBehaviour
         btnQuit.transform.GetComponent<BtnEffectScript>().OnBtnControl -= OnBtnQuit;
 	}
 
-    private float time = 60;
+    private float time = GameConfig.GAME_TIME_SEC;
  
 	public bool IsGameReady = false;
 
@@ -262,7 +262,7 @@ public class GameMain : MonoBehaviour
 
         GameData.PlayGame();
 
-        time = 60;
+        time = GameConfig.GAME_TIME_SEC;
         CoinEarned = 0;
 
         InitGrids();
@@ -336,7 +336,7 @@ public class GameMain : MonoBehaviour
 
         // The bar assumes a 60-second round. A clock item can push time past 60, which gives a
         // fill above 1.
-        bar.transform.GetComponent<UISprite>().fillAmount = time / 60;
+        bar.transform.GetComponent<UISprite>().fillAmount = time / GameConfig.GAME_TIME_SEC;
         txtScore.text = GameConfig.Score + (string.Empty);
 
         // Any running lock, such as a magnet or bomb animation, clears the streak timer so the

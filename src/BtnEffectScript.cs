@@ -41,7 +41,7 @@ public class BtnEffectScript : MonoBehaviour
 		this.tween = this.transform.GetComponent<TweenScale>();
 		// Adds a TweenScale when there is none, so the button works without one set up in the
 		// scene.
-		if( tween == null ) tween = this.gameObject.AddComponent<TweenScale>() as TweenScale;
+		if( tween == null ) tween = this.gameObject.AddComponent<TweenScale>();
 		tween.enabled = false;
 		tween.duration = 0.05f;
 		tween.eventReceiver = this.gameObject;

@@ -1151,7 +1151,7 @@ public class GameMain : MonoBehaviour
 
                     string resName = "Letter" + grid + "x" + grid;
                     // The prefab name follows the grid size, for example "Letter3x3".
-                    GameObject pad = (GameObject)NGUITools.AddChild(this.LetterContainer, Resources.Load(resName) as GameObject);
+                    GameObject pad = NGUITools.AddChild(this.LetterContainer, Resources.Load(resName) as GameObject);
                     pad.transform.localScale = scale;
 
 

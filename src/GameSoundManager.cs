@@ -20,8 +20,7 @@ public class GameSoundManager : MonoBehaviour {
 	
 		sfxSource = new List<AudioSource>();
 		for (int i = 1; i < audioSources.Length; i++) {
-			Component component = audioSources[i];
-			sfxSource.Add((AudioSource)component);
+			sfxSource.Add((AudioSource)audioSources[i]);
 		}
 		
 		SoundManager.i.bgmSource = bgmSource;

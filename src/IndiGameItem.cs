@@ -121,7 +121,7 @@ public class IndiGameItem : MonoBehaviour {
 		if(target <= 0) return;
 		
 		int current = GameConfig.GetCurrentValue(ITEM_KEY);
-		float percentage = (float)current/(float)target;
+		float percentage = (float)current/target;
 		Current = percentage;
 	}
 	

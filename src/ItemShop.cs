@@ -53,9 +53,7 @@ public class ItemShop : MonoBehaviour
 	
 	void OnUnlock(GameObject btn)
 	{
-		bool flag = false;
-		flag = 
-		flag = GameData.UnlockItem(ITEM_KEY);
+		bool flag = GameData.UnlockItem(ITEM_KEY);
 		if(flag)
 		{
 			SoundManager.i.PlaySfx(SoundManager.COIN_COLLECT);
@@ -67,8 +65,7 @@ public class ItemShop : MonoBehaviour
 	
 	void OnBuy(GameObject btn)
 	{
-		bool flag = false;
-		flag = GameData.UpgradeItem(ITEM_KEY);
+		bool flag = GameData.UpgradeItem(ITEM_KEY);
 		if(flag)
 		{
 			SoundManager.i.PlaySfx(SoundManager.COIN_COLLECT);

@@ -232,8 +232,7 @@ public class GameConfig {
 	static int RandomIndex(List<string> arr) {
 		// Draws from 1000 buckets, so for counts that do not divide 1000 the low indices come up
 		// slightly more often; throws on an empty list.
-		int ret = Mathf.FloorToInt(UnityEngine.Random.value * 1000) % arr.Count;
-		return ret;
+		return Mathf.FloorToInt(UnityEngine.Random.value * 1000) % arr.Count;
 	}
 
 	/// <summary>
@@ -382,8 +381,7 @@ public class GameConfig {
 	/// </summary>
 	public static int GetCurrentValue( string itemKey ) {
 		if (LetterCollect[itemKey] != null) {
-			int i = (int)LetterCollect[itemKey];
-			return i;
+			return (int)LetterCollect[itemKey];
 		}
 		return 0;
 	}

@@ -12,10 +12,7 @@ public class WordData{
         words = new List<string> ();
         // Splits on newline only; Trim also strips a trailing carriage return, so CRLF lists work
         // too.
-        string[] sp = raw.Split("\n"[0]);
-        List<string> spp = new List<string> ();
-        spp.AddRange (sp);
-        foreach(string s in spp) {
+        foreach(string s in raw.Split("\n"[0])) {
             string t = s.Trim();
             if(t == string.Empty) continue;
             words.Add (t.ToUpper());
